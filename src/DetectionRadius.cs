@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class DetectionRadius : AITank {
+
+    CircleCollider2D detectRadius;
+    Bounds detectBounds;
+
+    // Use this for initialization
+    void Start () {
+        detectRadius = GetComponent<CircleCollider2D>();
+        // Bounds is copied once and is an axis-aligned box, not the circle.
+        detectBounds = detectRadius.bounds;
+    }
+	
+	// Update is called once per frame
+	void Update () {
+
+        if (detectBounds.Contains(GameObject.FindGameObjectWithTag("Tank").transform.position))
+        {
+            alert = true;
+        }
+        else
+        {
+            alert = false;
+        }
+	}
+}

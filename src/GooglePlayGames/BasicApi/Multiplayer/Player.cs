@@ -1,0 +1,15 @@
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+    using UnityEngine;
+
+    public class Player : PlayGamesUserProfile
+    {
+        /// <summary>
+        /// The constructor is internal, so only the plugin assembly creates players.
+        /// </summary>
+        internal Player(string displayName, string playerId, string avatarUrl)
+            : base(displayName, playerId, avatarUrl)
+        {
+        }
+    }
+}
