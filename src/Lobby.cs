@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-/** <summary> Works the stats scene: connection, menu panels, settings, store, map and mode choice, and play. </summary> */
+/** <summary> Works the stats scene: connection, menu, settings, store, map and mode, and play. </summary> */
 public class Lobby : Photon.PunBehaviour
 {
     /** <summary> The stats menu panels, in the order of Stats.panels. </summary> */

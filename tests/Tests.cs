@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static MatchTests;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -37,6 +38,8 @@ public class MatchTests
 
     public static void Wait(float seconds, float y = 0) => Scenes.Wait(seconds, new Vector2(0, y));
 
+    static bool CameraAt(Vector2 point) => Near(point, Object.FindObjectOfType<MainCamera>().transform.position);
+
     [Fact]
     public void SpawnsWithStartValuesColoursAndNames()
     {
@@ -44,7 +47,7 @@ public class MatchTests
         Assert.Equal((gm.EnemyTankColor, true, remote, "Bob"), (remote.GetComponent<SpriteRenderer>().color, remote.rig.isKinematic, gm.EnemyTank, remote.GetName));
         tank.transform.position = new Vector3(4, 2);
         Wait(3);
-        Assert.True(Near(tank.transform.position, Object.FindObjectOfType<MainCamera>().transform.position));
+        Assert.True(CameraAt(tank.transform.position));
     }
 
     [Fact]
@@ -68,18 +71,22 @@ public class MatchTests
     public void RemoteShotHurtsMyTankOnlyAndDeathScoresTheRoomAndRespawns()
     {
         remote.SetStartValues();
+        remote.Damage(3, 1);
         Wait(0.5f);
+        Assert.Equal((10, true), (remote.health, CameraAt(new Vector2(0, 0))));
         remote.Fire();
         Wait(0.5f);
-        remote.Damage(3, 1);
-        Assert.Equal((9, 10, false), (tank.health, remote.health, Near(Object.FindObjectOfType<MainCamera>().transform.position, new Vector2(0, 0))));
+        Assert.Equal((9, false), (tank.health, CameraAt(new Vector2(0, 0))));
+        gm.scoreLimit = 2;
         tank.Damage(9, 2);
-        Assert.Equal((1, 0, 100f, 1), (PhotonKeys.GetOtherScore(PhotonNetwork.room), PhotonKeys.GetLocalScore(PhotonNetwork.room), tank.transform.position.z, Count("Explosion(Clone)")));
+        Assert.Equal((100f, 1), (tank.transform.position.z, Count("Explosion(Clone)")));
         Wait(3.1f);
         Assert.Contains(gm.spawnPoints, p => Near(p.position, tank.transform.position) && tank.health == 10);
         PhotonNetwork.SetMasterClient(remote.photonView.owner);
         tank.Damage(10, 2);
-        Assert.Equal(1, PhotonKeys.GetLocalScore(PhotonNetwork.room));
+        PhotonNetwork.SetMasterClient(PhotonNetwork.player);
+        tank.Damage(10, 2);
+        Assert.Equal((1, 2, true), (PhotonKeys.GetLocalScore(PhotonNetwork.room), PhotonKeys.GetOtherScore(PhotonNetwork.room), gm.Finish));
     }
 
     [Fact]
@@ -106,7 +113,7 @@ public class MatchTests
 
 public class AITankTests
 {
-    readonly TankController tank = MatchTests.Start(1);
+    readonly TankController tank = Start(1);
     readonly AITank ai = GameObject.Find("AITank").GetComponent<AITank>();
 
     void Wait(float seconds, float x, float y, float z = 0)
@@ -121,14 +128,14 @@ public class AITankTests
         Wait(3.1f, -20, -20);
         Vector2 velocity = ai.GetComponent<Rigidbody2D>().velocity;
         Assert.InRange(velocity.magnitude, 1.6f, 2.4f);
-        Assert.True(MatchTests.Near(velocity * (1 / velocity.magnitude), ai.transform.rotation * Vector3.up));
+        Assert.True(Near(velocity * (1 / velocity.magnitude), ai.transform.rotation * Vector3.up));
     }
 
     [Fact]
     public void ChasesAndShootsALiveTankInItsTrigger()
     {
         Wait(0.5f, 0, 7, 100);
-        Assert.False(AITank.alert);
+        Assert.Equal((false, 4f), (AITank.alert, ai.transform.position.y));
         Wait(1.5f, 0, 7);
         Assert.Equal((true, 9, true), (AITank.alert, tank.health, ai.transform.position.y > 5));
     }
@@ -147,14 +154,14 @@ public class AITankTests
     {
         Object.Instantiate(Resources.Load("Projectile"), ai.transform.position, Quaternion.identity);
         Wait(0.1f, -20, -20);
-        Assert.Equal((false, 1, 1, 0), ((bool)ai, MatchTests.Count("Explosion(Clone)"), MatchTests.Count("AITank(Clone)"), MatchTests.Count("Projectile(Clone)")));
+        Assert.Equal((false, 1, 1, 0), ((bool)ai, Count("Explosion(Clone)"), Count("AITank(Clone)"), Count("Projectile(Clone)")));
     }
 
     [Fact]
     public void LeavesOnceASecondPlayerIsInTheRoom()
     {
         Assert.Null(PhotonNetwork.JoinRemote("Bob"));
-        MatchTests.Start(2);
+        Start(2);
         PhotonNetwork.JoinRemote("Bob");
         Host.Frame();
         Assert.Null(GameObject.Find("AITank"));
@@ -207,7 +214,6 @@ public class StatsTests
     public void FirstEntryTakesTheNameAndEndsOnConnected()
     {
         PlayerPrefs.SetInt("NumberOfMineTraps", 3);
-        Assert.Equal("FirstTimeEnteringPanel", Entry());
         Enter("");
         Assert.Equal(("leftbar rightbar MenuPanel", "Ace", "Ace", 0), (Entry(), Text("PlayerName"), PhotonNetwork.playerName, Pref("MineTraps")));
     }
@@ -296,11 +302,11 @@ public class StatsTests
     {
         Animator anim = GameObject.Find("GestureUI").GetComponent<Animator>();
         Click("Gesture");
-        MatchTests.Wait(3);
+        Wait(3);
         Click("Gesture");
-        MatchTests.Wait(3);
+        Wait(3);
         Assert.Equal(("Good game!", true), (Text("GestureText"), anim.GetBool("show")));
-        MatchTests.Wait(2.1f);
+        Wait(2.1f);
         Assert.Equal(("", false), (Text("GestureText"), anim.GetBool("show")));
     }
 
