@@ -132,8 +132,9 @@ public static class Scenes
     {
         for (int frame = 0; frame < seconds * 60; frame++)
         {
-            LocalTank()?.Move(stick.y, stick.x);
-            LocalTank()?.Turn(stick.y, stick.x);
+            TankController tank = LocalTank();
+            tank?.Move(stick.y, stick.x);
+            tank?.Turn(stick.y, stick.x);
             Host.Frame();
         }
     }
