@@ -378,9 +378,9 @@ public class TankController : Photon.MonoBehaviour
     }
     
     [PunRPC]
-    private void RpcHealth(int dmg)
+    private void RpcHealth(int health)
     {
-        this.health = dmg;
+        this.health = health;
     }
     
     public void Die(int id)
