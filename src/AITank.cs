@@ -158,7 +158,7 @@ public class AITank : PunBehaviour
             // The replacement spawns before this one is destroyed.
             Instantiate(Resources.Load("AITank"), new Vector3(Random.Range(-13.5f, 13.5f), Random.Range(-6.75f, 6.5f), transform.position.z), transform.rotation);
            
-            GameObject e = Instantiate(explosion, transform.position, transform.rotation) as GameObject;
+            GameObject e = Instantiate(explosion, transform.position, transform.rotation);
 
             Destroy(collision.gameObject);
             Destroy(e, 1.5f);

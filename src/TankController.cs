@@ -131,8 +131,7 @@ public class TankController : Photon.MonoBehaviour
         if(EngineSource)
         {
             vol = rig.velocity.magnitude;
-            float pitch = vol;
-            pitch = Mathf.Clamp(pitch, 0.75f, 1f);
+            float pitch = Mathf.Clamp(vol, 0.75f, 1f);
             vol = Mathf.Clamp(vol, 0.2f, 0.5f);
             EngineSource.volume = Mathf.Lerp(EngineSource.volume, vol, Time.deltaTime);
             EngineSource.pitch = pitch;
@@ -336,7 +335,7 @@ public class TankController : Photon.MonoBehaviour
     [PunRPC]
     private void RpcMineTrap()
     {
-        GameObject go = PhotonNetwork.Instantiate("LiveMine", new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 1), gameObject.transform.rotation, 0); ;
+        GameObject go = PhotonNetwork.Instantiate("LiveMine", new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 1), gameObject.transform.rotation, 0);
         MineTrap m = go.GetComponent<MineTrap>();
         m.tankId = photonView.ownerId;
         Source.clip = FireSound;
