@@ -172,17 +172,17 @@ public class Stats : MonoBehaviour
 
     public void QuickPlay()
     {
-        if(modes[0].gameObject.GetActive())
+        if(modes[0].gameObject.activeSelf)
         {
             lobby.QuickPlay();
         }
 
-        else if(modes[1].gameObject.GetActive())
+        else if(modes[1].gameObject.activeSelf)
         {
             lobby.PlayAI();
         }
 
-        else if(modes[2].gameObject.GetActive())
+        else if(modes[2].gameObject.activeSelf)
         {
             lobby.FreeForAll();
         }

@@ -74,8 +74,6 @@ public class GameObject : Object
 
     public void SetActive(bool value) => activeSelf = value;
 
-    public bool GetActive() => activeSelf;
-
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
     public T[] GetComponents<T>() => components.OfType<T>().ToArray();
