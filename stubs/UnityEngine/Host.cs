@@ -52,7 +52,7 @@ public static class Host
             m.started = true;
             Call(m, "Start");
         }
-        Live<Rigidbody2D>().ForEach(body => body.transform.position += (Vector3)(body.velocity * Time.deltaTime));
+        Live<Rigidbody2D>().ForEach(body => body.transform.position += body.velocity * Time.deltaTime);
         Contacts();
         foreach (MonoBehaviour m in Live<MonoBehaviour>().Where(m => m && m.started))
         {
