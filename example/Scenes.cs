@@ -16,7 +16,6 @@ public static class Scenes
         projectile.tag = "Projectile";
         projectile.AddComponent<Projectile>().rig = projectile.AddComponent<Rigidbody2D>();
         GameObject mine = Circle(Make("LiveMine"), 0.5f, true);
-        mine.AddComponent<PhotonView>();
         mine.AddComponent<MineTrap>().damage = 2;
 
         GameObject tank = Circle(Make("Tank"), 0.5f);

@@ -55,8 +55,8 @@ public class AITank : PunBehaviour
         hit = Physics2D.Raycast(transform.GetChild(1).position, playerTransform.position - transform.GetChild(1).position, Mathf.Infinity, lm);
         if (alert == false)
         {
-            // At 60 fps this gives 100/60 ≈ 1.67 units/s straight, ≈ 2.36 diagonally.
-            rb2d.velocity = moveVector * 100 * Time.deltaTime;
+            // 100/60 ≈ 1.67 units/s straight, ≈ 2.36 diagonally.
+            rb2d.velocity = moveVector * (100 / 60f);
             transform.eulerAngles = new Vector3(transform.rotation.x, transform.rotation.y, rotationAngle);
         }
         else if (alert == true)
@@ -217,8 +217,8 @@ public class AITank : PunBehaviour
 
             newProj.damage = 1;
 
-            // At 60 fps, 600/60 = 10 units/s.
-            newProj.rig.velocity = transform.rotation * Vector3.up * 600 * Time.deltaTime;
+            // 10 units/s.
+            newProj.rig.velocity = transform.rotation * Vector3.up * 10;
 
             //SHOT, RELOAD TIMER = 0
             reloadTimer = 0;

@@ -18,13 +18,13 @@ public class GameManager : MonoBehaviour
     public int tankStartDamage = 1;
     
     /** <summary> Tank start movement speed. </summary> */
-    public float tankStartMoveSpeed = 300;
+    public float tankStartMoveSpeed = 5;
     
     /** <summary> Tank start turn speed. </summary> */
     public float tankStartTurnSpeed = 100;
     
     /** <summary> Tank start projectile speed. </summary> */
-    public float tankStartProjectileSpeed = 600;
+    public float tankStartProjectileSpeed = 10;
     
     /** <summary> Tank start reload time. </summary> */
     public float tankStartReloadSpeed = 0.5f;

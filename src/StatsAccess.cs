@@ -72,7 +72,7 @@ public class StatsAccess : MonoBehaviour
 
     private void Awake()
     {
-        StatsAccess stats = FindObjectOfType<StatsAccess>();
+        StatsAccess stats = Instance;
         if (stats != null && stats != this)
         {
             Destroy(gameObject);

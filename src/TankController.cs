@@ -154,7 +154,7 @@ public class TankController : Photon.MonoBehaviour
 		// Convert direction into local direction.
         offset = transform.TransformDirection(offset);
         offset *= moveSpeed * 1.1f;
-        rig.velocity = new Vector2(x, y) * moveSpeed * Time.deltaTime;
+        rig.velocity = new Vector2(x, y) * moveSpeed;
     }
 
     public void Turn(float y, float x)
@@ -303,7 +303,7 @@ public class TankController : Photon.MonoBehaviour
         p.tankId = _id;
         p.damage = _damage;
         p.game = gm;
-        p.rig.velocity = _direction * speed * Time.deltaTime;
+        p.rig.velocity = _direction * speed;
         Source.clip = FireSound;
         Source.Play();
     }
@@ -335,7 +335,7 @@ public class TankController : Photon.MonoBehaviour
     [PunRPC]
     private void RpcMineTrap()
     {
-        GameObject go = PhotonNetwork.Instantiate("LiveMine", new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 1), gameObject.transform.rotation, 0);
+        GameObject go = Instantiate((GameObject)Resources.Load("LiveMine"), new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 1), gameObject.transform.rotation);
         MineTrap m = go.GetComponent<MineTrap>();
         m.tankId = photonView.ownerId;
         Source.clip = FireSound;
@@ -350,8 +350,8 @@ public class TankController : Photon.MonoBehaviour
             return;
         }
 
-        // If the game is over...
-        if(gm.Finish)
+        // If the game is over or this tank is dead...
+        if(gm.Finish || this.health <= 0)
         {
             return;
         }
@@ -364,6 +364,7 @@ public class TankController : Photon.MonoBehaviour
         {
             if(photonView.isMine)
             {
+                this.health = 0;
                 photonView.RPC("RpcHealth", PhotonTargets.OthersBuffered, this.health);
                 Die(id);
             }

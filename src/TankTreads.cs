@@ -11,11 +11,8 @@ public class TankTreads : Photon.MonoBehaviour
 
     void Start()
     {
-        if (PhotonNetwork.isMasterClient)
-        {
-            rb2d = gameObject.GetComponent<Rigidbody2D>();
-            tank = gameObject.GetComponent<TankController>();
-        }
+        rb2d = gameObject.GetComponent<Rigidbody2D>();
+        tank = gameObject.GetComponent<TankController>();
         
         InvokeRepeating("CreateTreads", 0.0f, .05f);
     }

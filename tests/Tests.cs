@@ -43,7 +43,7 @@ public class MatchTests
     [Fact]
     public void SpawnsWithStartValuesColoursAndNames()
     {
-        Assert.Equal((10, 1, 300f, gm.MyTankColor, "YOU"), (tank.health, tank.damage, tank.moveSpeed, tank.GetComponent<SpriteRenderer>().color, tank.GetName));
+        Assert.Equal((10, 1, 5f, gm.MyTankColor, "YOU"), (tank.health, tank.damage, tank.moveSpeed, tank.GetComponent<SpriteRenderer>().color, tank.GetName));
         Assert.Equal((gm.EnemyTankColor, true, remote, "Bob"), (remote.GetComponent<SpriteRenderer>().color, remote.rig.isKinematic, gm.EnemyTank, remote.GetName));
         tank.transform.position = new Vector3(4, 2);
         Wait(3);
@@ -53,6 +53,7 @@ public class MatchTests
     [Fact]
     public void DrivesFiresOncePerReloadAndTreadsAndEngineFollow()
     {
+        Time.deltaTime = 1f / 30;
         tank.Move(1, 0);
         tank.Turn(0, 1);
         tank.Turn(1, 0);
@@ -79,12 +80,14 @@ public class MatchTests
         Assert.Equal((9, false), (tank.health, CameraAt(new Vector2(0, 0))));
         gm.scoreLimit = 2;
         tank.Damage(9, 2);
+        tank.Damage(9, 2);
         Assert.Equal((100f, 1), (tank.transform.position.z, Count("Explosion(Clone)")));
         Wait(3.1f);
         Assert.Contains(gm.spawnPoints, p => Near(p.position, tank.transform.position) && tank.health == 10);
         PhotonNetwork.SetMasterClient(remote.photonView.owner);
         tank.Damage(10, 2);
         PhotonNetwork.SetMasterClient(PhotonNetwork.player);
+        Wait(3.1f);
         tank.Damage(10, 2);
         Assert.Equal((1, 2, true), (PhotonKeys.GetLocalScore(PhotonNetwork.room), PhotonKeys.GetOtherScore(PhotonNetwork.room), gm.Finish));
     }
@@ -94,7 +97,7 @@ public class MatchTests
     {
         StatsTests.Click("BoostAttackByButton BoostHealthByButton BoostSpeedByButton BoostReloadSpeedByButton MineTrapButton");
         Host.Frame();
-        Assert.Equal((2, 11, 450f, 0.5f / 1.5f, tank.photonView.ownerId), (tank.damage, tank.health, tank.moveSpeed, tank.reloadSpeed, Object.FindObjectOfType<MineTrap>().tankId));
+        Assert.Equal((2, 11, 7.5f, 0.5f / 1.5f, tank.photonView.ownerId), (tank.damage, tank.health, tank.moveSpeed, tank.reloadSpeed, Object.FindObjectOfType<MineTrap>().tankId));
         remote.transform.position = tank.transform.position;
         remote.MineTrap();
         Host.Frame();
@@ -125,6 +128,7 @@ public class AITankTests
     [Fact]
     public void RoamsFacingTheWayItMoves()
     {
+        Time.deltaTime = 1f / 30;
         Wait(3.1f, -20, -20);
         Vector2 velocity = ai.GetComponent<Rigidbody2D>().velocity;
         Assert.InRange(velocity.magnitude, 1.6f, 2.4f);
@@ -143,9 +147,10 @@ public class AITankTests
     [Fact]
     public void DetectionRadiusAlertsInsideItsBounds()
     {
-        Wait(0.02f, 3.9f, 7.9f);
+        ai.transform.position = new Vector3(10, 4);
+        Wait(0.02f, 13.9f, 7.9f);
         Assert.True(AITank.alert);
-        Wait(0.02f, 5, 4);
+        Wait(0.02f, 3.9f, 7.9f);
         Assert.False(AITank.alert);
     }
 
@@ -181,6 +186,8 @@ public class StatsTests
     public static void Fresh()
     {
         Host.Reset();
+        Time.deltaTime = 1f / 60;
+        StatsAccess.Instance = null;
         PlayerPrefs.DeleteAll();
         PhotonNetwork.Disconnect();
         AITank.alert = false;
@@ -221,7 +228,7 @@ public class StatsTests
     [Fact]
     public void ReturningPlayerStartsAtTheMenuWithOneStatsAccess()
     {
-        Host.Reset();
+        Fresh();
         PlayerPrefs.SetString("PlayerName", "Ace");
         Load();
         StatsAccess first = StatsAccess.Instance;
