@@ -8,12 +8,11 @@ public class DetectionRadius : AITank {
     // Use this for initialization
     void Start () {
         detectRadius = GetComponent<CircleCollider2D>();
-        // Bounds is an axis-aligned box, not the circle.
-        detectBounds = detectRadius.bounds;
     }
 	
 	// Update is called once per frame
 	void Update () {
+        // Bounds is an axis-aligned box, not the circle.
         detectBounds = detectRadius.bounds;
 
         if (detectBounds.Contains(GameObject.FindGameObjectWithTag("Tank").transform.position))
